@@ -198,6 +198,7 @@ public class GlobalManager : MonoBehaviour {
 	/// </summary>
 	private IEnumerator StartCountdown() {
 		remainingTime = COUNTDOWN_TIME;
+		error = false;
 
 		while (remainingTime > 0) {
 			remainingTime -= Time.deltaTime;

@@ -49,4 +49,12 @@ public class GameTests {
 		Assert.DoesNotContain ("SoundManager plays clip1", Play("wait 10"));
 		Assert.Contains ("SoundManager plays clip1", Play("wait 1"));
 	}
+
+	[Fact]
+	public void ASecondVisitToTheGameStartsAFreshCountdown(){
+		Play ("wait 12", "click PlayButton", "wait 31", "back", "click PlayButton", "wait 29");
+		Assert.Equal (13, GameObject.FindObjectsOfType<User>().Length);
+		Play ("wait 1.5");
+		Assert.Empty (GameObject.FindObjectsOfType<User>());
+	}
 }

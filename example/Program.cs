@@ -25,9 +25,8 @@ public static class Program {
 	/// </summary>
 	public static void Run(string command){
 		string[] words = command.Trim().Split(' ', 2);
-		double seconds = 0;
-		if (words[0] == "wait" && words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
-			for (int frame = 0; frame < Math.Round(seconds / Time.deltaTime) && !Engine.HasQuit; frame++) {
+		if (words[0] == "wait" && words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds)) {
+			for (int frame = 0; frame < Math.Round(seconds / Time.deltaTime); frame++) {
 				Engine.Frame ();
 			}
 		} else if (words[0] == "click" && words.Length == 2) {

@@ -210,24 +210,24 @@ public class GlobalManager : MonoBehaviour {
 
         // The integer overload excludes the maximum, so soundIndex is 0 to 4.
         int soundIndex = Random.Range(0,5);
-        int sourceIndex = 0;
+        int clipIndex = 0;
         switch (soundIndex)
         {
-            case 0: sourceIndex = E1; break;
-            case 1: sourceIndex = E2; break;
-            case 2: sourceIndex = E3; break;
-            case 3: sourceIndex = E4; break;
-            case 4: sourceIndex = E5; break;
-            case 5: sourceIndex = E6; break;
+            case 0: clipIndex = E1; break;
+            case 1: clipIndex = E2; break;
+            case 2: clipIndex = E3; break;
+            case 3: clipIndex = E4; break;
+            case 4: clipIndex = E5; break;
+            case 5: clipIndex = E6; break;
             default: break;
         }
-        SoundManager.GetSoundManager().PlayClipFromList(sourceIndex);
-        // Index 4 (E5) plays alone. The others get a follow-up clip at sourceIndex + 1 after ten
+        SoundManager.GetSoundManager().PlayClipFromList(clipIndex);
+        // Index 4 (E5) plays alone. The others get a follow-up clip at clipIndex + 1 after ten
         // seconds.
         if (soundIndex != 4)
         {
             yield return new WaitForSeconds(10);
-            SoundManager.GetSoundManager().PlayClipFromList(sourceIndex + 1);
+            SoundManager.GetSoundManager().PlayClipFromList(clipIndex + 1);
         }
 		print ("pene");
 		yield return null;
